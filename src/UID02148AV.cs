@@ -419,11 +419,11 @@ namespace Ixlelin.UserPanel
                 {
                     objWebCDFItems = new WebDateBox();
                 }
-                else if (CDFItems.getValue("CDF_CODE") == "L")
+                else if (CDFItems.getValue("CDF_TP_CODE") == "L")
                 {
                     objWebCDFItems = new WebCheckBox();
                 }
-                else if (CDFItems.getValue("CDF_CODE") == "N")
+                else if (CDFItems.getValue("CDF_TP_CODE") == "N")
                 {
                     objWebCDFItems = new WebFloatBox();
                 }

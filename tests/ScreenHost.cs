@@ -1,0 +1,129 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Web;
+using System.Web.Hosting;
+using Mono.Data.Sqlite;
+using Xunit;
+
+namespace Ixlelin.UserPanel.Tests
+{
+    /// <summary>
+    /// Serves UID02148A.ashx through the ASP.NET runtime in process, over a temporary copy of web/
+    /// whose App_Data database is made from db/schema.sql.
+    /// </summary>
+    public class ScreenHost : IDisposable
+    {
+        public class Worker : MarshalByRefObject
+        {
+            public string Get(string query)
+            {
+                StringWriter output = new StringWriter();
+                HttpRuntime.ProcessRequest(new SimpleWorkerRequest("UID02148A.ashx", query, output));
+                return output.ToString();
+            }
+
+            public override object InitializeLifetimeService()
+            {
+                return null;
+            }
+        }
+
+        private string _Root = "";
+        private string _Schema = "";
+        private Worker _Worker;
+
+        public ScreenHost()
+        {
+            string bin = AppDomain.CurrentDomain.BaseDirectory;
+            string repo = bin;
+            while (!File.Exists(Path.Combine(repo, "db", "schema.sql")))
+            {
+                repo = Path.GetDirectoryName(repo.TrimEnd('/'));
+            }
+            _Schema = File.ReadAllText(Path.Combine(repo, "db", "schema.sql"));
+            _Root = Path.Combine(Path.GetTempPath(), "uid02148a-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(Path.Combine(_Root, "bin"));
+            Directory.CreateDirectory(Path.Combine(_Root, "App_Data"));
+            File.Copy(Path.Combine(repo, "web", "Web.config"), Path.Combine(_Root, "Web.config"));
+            foreach (string dll in Directory.GetFiles(bin, "*.dll"))
+            {
+                File.Copy(dll, Path.Combine(_Root, "bin", Path.GetFileName(dll)));
+            }
+            Reset();
+            _Worker = (Worker)ApplicationHost.CreateApplicationHost(typeof(Worker), "/", _Root);
+        }
+
+        /// <summary>Makes a fresh database from db/schema.sql.</summary>
+        public void Reset()
+        {
+            File.Delete(Path.Combine(_Root, "App_Data", "uid02148a.db"));
+            Exec(_Schema);
+        }
+
+        /// <summary>
+        /// One request with these name=value fields; the seeded live block DEMO and the parent's
+        /// approval code A1 are sent unless a field names them.
+        /// </summary>
+        public string Post(params string[] fields)
+        {
+            List<string> query = new List<string>();
+            string given = "&" + string.Join("&", fields);
+            if (!given.Contains("&ZZLiveBlock=")) query.Add("ZZLiveBlock=DEMO");
+            if (!given.Contains("&ZZPanels:UID02147A:XAPPV_CODE=")) query.Add("ZZPanels:UID02147A:XAPPV_CODE=A1");
+            foreach (string field in fields)
+            {
+                int at = field.IndexOf('=');
+                query.Add(field.Substring(0, at) + "=" + HttpUtility.UrlEncode(field.Substring(at + 1)));
+            }
+            return _Worker.Get(string.Join("&", query));
+        }
+
+        public void Exec(string sql)
+        {
+            using (SqliteConnection connection = Open())
+            using (SqliteCommand command = new SqliteCommand(sql, connection))
+            {
+                command.ExecuteNonQuery();
+            }
+        }
+
+        /// <summary>The rows of a query, each value as text.</summary>
+        public List<string> Rows(string sql)
+        {
+            List<string> rows = new List<string>();
+            using (SqliteConnection connection = Open())
+            using (SqliteCommand command = new SqliteCommand(sql, connection))
+            using (SqliteDataReader reader = command.ExecuteReader())
+            {
+                while (reader.Read())
+                {
+                    string[] values = new string[reader.FieldCount];
+                    for (int i = 0; i < values.Length; i++)
+                    {
+                        values[i] = Convert.ToString(reader.GetValue(i));
+                    }
+                    rows.Add(string.Join("|", values));
+                }
+            }
+            return rows;
+        }
+
+        private SqliteConnection Open()
+        {
+            SqliteConnection connection = new SqliteConnection("Data Source=" + Path.Combine(_Root, "App_Data", "uid02148a.db"));
+            connection.Open();
+            return connection;
+        }
+
+        public void Dispose()
+        {
+            Directory.Delete(_Root, true);
+        }
+    }
+
+    [CollectionDefinition("screen")]
+    public class ScreenCollection : ICollectionFixture<ScreenHost>
+    {
+    }
+}
