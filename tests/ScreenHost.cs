@@ -35,11 +35,11 @@ namespace Ixlelin.UserPanel.Tests
 
         public ScreenHost()
         {
-            string bin = AppDomain.CurrentDomain.BaseDirectory;
+            string bin = Path.GetDirectoryName(typeof(ScreenHost).Assembly.Location);
             string repo = bin;
             while (!File.Exists(Path.Combine(repo, "db", "schema.sql")))
             {
-                repo = Path.GetDirectoryName(repo.TrimEnd('/'));
+                repo = Path.GetDirectoryName(repo);
             }
             _Schema = File.ReadAllText(Path.Combine(repo, "db", "schema.sql"));
             _Root = Path.Combine(Path.GetTempPath(), "uid02148a-" + Guid.NewGuid().ToString("N"));
