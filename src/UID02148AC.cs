@@ -212,6 +212,7 @@ namespace Ixlelin.UserPanel
         public override void OnDelete()
         {
             UID02148AE loBizEngine = _UID02148AM.Delete(_UID02148AV.Entity);
+            List<LogisticException> loExceptions = new List<LogisticException>(loBizEngine.Exceptions);
             if (loBizEngine.Exceptions.Count == 0)
             {
                 // After a committed delete the screen moves on with a NEXT retrieve. The
@@ -222,7 +223,7 @@ namespace Ixlelin.UserPanel
                 _UID02148AV.ZZVIEW_STATUS_CODE = _UID02148AV.ZZEventStatus;
                 _UID02148AV.ZZVIEW_STAGEU_CODE = _UID02148AV.ZZEventStage;
             }
-            _UID02148AV.Exceptions = loBizEngine.Exceptions;
+            _UID02148AV.Exceptions = loExceptions;
         }
 
         /// <summary>

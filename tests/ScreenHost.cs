@@ -3,6 +3,10 @@ using System.Collections.Generic;
 using System.IO;
 using System.Web;
 using System.Web.Hosting;
+using Dot.StreamObject;
+using Ixlelin.Entity;
+using Ixlelin.Framework;
+using Ixlelin.Framework.Util;
 using Mono.Data.Sqlite;
 using Xunit;
 
@@ -21,6 +25,80 @@ namespace Ixlelin.UserPanel.Tests
                 StringWriter output = new StringWriter();
                 HttpRuntime.ProcessRequest(new SimpleWorkerRequest("UID02148A.ashx", query, output));
                 return output.ToString();
+            }
+
+            /// <summary>UID02148AM.Search as admin with one (T1, V1) clause: each row's values, then its PK_DATA.</summary>
+            public List<string> Search(string t1, string v1)
+            {
+                UID02148AM model = new UID02148AM();
+                model.Trans = Context();
+                model.ZZLiveBlock = "DEMO";
+                model.ZZLOGON_ID = "admin";
+                model.Initialize();
+                XEventArgs args = new XEventArgs();
+                args.Data["T1"] = t1;
+                args.Data["V1"] = v1;
+                List<string> rows = new List<string>();
+                try
+                {
+                    foreach (VContexts row in model.Search(args, new UID02148AE()).Wxf.Rows)
+                    {
+                        rows.Add(row.getValue("ZNUSRAPM.APPV_CODE") + "|" + row.getValue("ZNUSRAPM.LOGON_ID") + "|" + row.getValue("PK_DATA"));
+                    }
+                }
+                finally
+                {
+                    model.Trans.Close();
+                }
+                return rows;
+            }
+
+            /// <summary>ZNUSRAPM keys where APPV_CODE equals appv and (LOGON_ID or APPV_CODE contains text, or an empty child).</summary>
+            public List<string> Find(string appv, string text)
+            {
+                CriteriaRetrieve criteria = new CriteriaRetrieve(typeof(ZNUSRAPMEntity));
+                Condition root = criteria.NewCondition();
+                root.Equals("APPV_CODE", appv);
+                root.NewCondition().Expression("ZNUSRAPM.LOGON_ID", text);
+                root.NewCondition().Expression("APPV_CODE", text);
+                root.NewCondition().Expression("", text);
+                StreamContext trans = Context();
+                try
+                {
+                    return trans.RetrieveEntitys<ZNUSRAPMEntity>(criteria).ConvertAll(e => e.APPV_CODE + "|" + e.LOGON_ID);
+                }
+                finally
+                {
+                    trans.Close();
+                }
+            }
+
+            /// <summary>Saves (A3, logon) in a writeable context, commits when asked, then closes it.</summary>
+            public void Store(string logon, bool commit)
+            {
+                StreamContext trans = Context();
+                ZNUSRAPMEntity row = new ZNUSRAPMEntity();
+                row.APPV_CODE = "A3";
+                row.LOGON_ID = logon;
+                try
+                {
+                    trans.SaveChanges(row);
+                    if (commit)
+                    {
+                        trans.Commit();
+                    }
+                }
+                finally
+                {
+                    trans.Close();
+                }
+            }
+
+            private StreamContext Context()
+            {
+                StreamContext trans = new StreamContext(ZZGeneral.DbName());
+                trans.Writeable = true;
+                return trans;
             }
 
             public override object InitializeLifetimeService()
@@ -77,6 +155,12 @@ namespace Ixlelin.UserPanel.Tests
                 query.Add(field.Substring(0, at) + "=" + HttpUtility.UrlEncode(field.Substring(at + 1)));
             }
             return _Worker.Get(string.Join("&", query));
+        }
+
+        /// <summary>The worker in the ASP.NET application domain, for calls that need its settings.</summary>
+        public Worker App()
+        {
+            return _Worker;
         }
 
         public void Exec(string sql)
