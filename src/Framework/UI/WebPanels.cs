@@ -1,7 +1,5 @@
-using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
-using System.Text;
 using System.Web;
 using System.Web.UI;
 using Ixlelin.Framework.Util;
@@ -42,17 +40,10 @@ namespace Ixlelin.Framework.UI
 
         public VContexts getVContexts(string panel, string key)
         {
-            VContexts value = new VContexts();
-            foreach (string part in this[panel, key].Split(new char[] { '|' }, StringSplitOptions.RemoveEmptyEntries))
-            {
-                string pair = Encoding.UTF8.GetString(Convert.FromBase64String(part));
-                int at = pair.IndexOf('=');
-                if (at > 0)
-                {
-                    value.setValue(pair.Substring(0, at), pair.Substring(at + 1));
-                }
-            }
-            return value;
+            Spliter objSpliter = new Spliter(this[panel, key]);
+            objSpliter.DecodeBase64 = true;
+            objSpliter.Split();
+            return objSpliter.Values;
         }
 
         public void Load(HttpRequest request)

@@ -58,5 +58,10 @@ namespace Ixlelin.Framework.Util
         {
             get { return _Values[name]; }
         }
+
+        internal VContexts Values
+        {
+            get { return _Values; }
+        }
     }
 }
