@@ -591,7 +591,7 @@ namespace Ixlelin.UserPanel
                         if (ZZOrderByAsc)
                         {
 
-                            objCondition.GreaterThan("APPV_CODE", _Entity.APPV_CODE);
+                            objCondition.GreaterThan("LOGON_ID", _Entity.LOGON_ID);
 
 
 
@@ -599,7 +599,7 @@ namespace Ixlelin.UserPanel
                         else
                         {
 
-                            objCondition.LessThan("APPV_CODE", _Entity.APPV_CODE);
+                            objCondition.LessThan("LOGON_ID", _Entity.LOGON_ID);
 
 
 
@@ -638,14 +638,14 @@ namespace Ixlelin.UserPanel
 
                     if (ZZOrderByAsc)
                     {
-                        objCondition.LessThan("APPV_CODE", _Entity.APPV_CODE);
+                        objCondition.LessThan("LOGON_ID", _Entity.LOGON_ID);
 
 
 
                     }
                     else
                     {
-                        objCondition.GreaterThan("APPV_CODE", _Entity.APPV_CODE);
+                        objCondition.GreaterThan("LOGON_ID", _Entity.LOGON_ID);
 
 
 

@@ -114,14 +114,16 @@ namespace Ixlelin.UserPanel.Tests
         }
 
         [Fact]
-        public void BrowsingShowsFirstAndLastAndAnswersPastTheEnds()
+        public void BrowsingMovesWithinTheCodeAndAnswersPastTheEnds()
         {
             string first = Event("RETRIEVE:FIRST", "VIEW");
             Assert.Equal("u1", Value(first, "Txt_ZNUSRAPM_LOGON_ID"));
             Assert.Equal(new[] { Pk("A1", "u1") }, Grid(first, true));
-            string last = Event("RETRIEVE:LAST", "VIEW");
-            Assert.Equal("u2", Value(last, "Txt_ZNUSRAPM_LOGON_ID"));
-            Assert.Equal("Bob Lee", Value(last, UserName));
+            string next = Event("RETRIEVE:NEXT", "VIEW", Code + "A1", Logon + "u1");
+            Assert.Equal("u2", Value(next, "Txt_ZNUSRAPM_LOGON_ID"));
+            Assert.Equal("Bob Lee", Value(next, UserName));
+            Assert.Equal("u1", Value(Event("RETRIEVE:PREV", "VIEW", Code + "A1", Logon + "u2"), "Txt_ZNUSRAPM_LOGON_ID"));
+            Assert.Equal("u2", Value(Event("RETRIEVE:LAST", "VIEW"), "Txt_ZNUSRAPM_LOGON_ID"));
             Assert.Contains("Approval code: No next record", Errors(Event("RETRIEVE:NEXT", "VIEW", Code + "A1", Logon + "u2")));
             Assert.Contains("Approval code: No previous record", Errors(Event("RETRIEVE:PREV", "VIEW", Code + "A1", Logon + "u1")));
             _Host.Exec("DELETE FROM ZNUSRAPM");
@@ -203,7 +205,8 @@ namespace Ixlelin.UserPanel.Tests
             string html = Event("DELETE", "VIEW", "ZZVIEW_STATUS_CODE=VIEW", Code + "A1", Logon + "u1");
             Assert.Equal("", Errors(html));
             Assert.Equal(new[] { "A1|u2|1", "A2|u1|0" }, _Host.Rows(Table));
-            Assert.Equal(new[] { Pk("A1", "u2") }, Grid(html, false));
+            Assert.Equal("u2", Value(html, "Txt_ZNUSRAPM_LOGON_ID"));
+            Assert.Equal(new[] { Pk("A1", "u2") }, Grid(html, true));
         }
 
         [Fact]
