@@ -68,7 +68,7 @@ namespace Ixlelin.UserPanel
                     _XEventArgs.Data["LOOKUP_DATA"] = _UID02148AV.ZZLookup;
                     _XEventArgs.Data["LOOKUP_COLUMN_NAME"] = "APPV_CODE";
                     _UID02148AV.ZZPanels["UID02148A", "lookup"] = _UID02148AV.ZZLookup;
-                    _UID02148AV.ZZPanels["UID02148A", "column"] = _UID02148AV.ZZLookup;
+                    _UID02148AV.ZZPanels["UID02148A", "column"] = _UID02148AV.ZZWebOption;
                 }
             }
             else if (cDefined_Code == "PICKUP")

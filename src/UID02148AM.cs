@@ -412,7 +412,7 @@ namespace Ixlelin.UserPanel
 
             objQueryRows.CommandText = objZZQLite.SQLStatement;
 
-            objQueryRows.Top = 10;
+            objQueryRows.Top = objEventArgs.Top + 1;
 
             objQueryRows.Open();
 
@@ -1310,6 +1310,8 @@ namespace Ixlelin.UserPanel
             objCondition.Equals("LOGON_ID", _Entity.LOGON_ID);
 
 
+
+            _DataPermission.TABLE_NAME = "ZNUSRAPM";
 
             _DataPermission.UpdateCondition(objCondition);
 

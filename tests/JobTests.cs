@@ -197,6 +197,10 @@ namespace Ixlelin.UserPanel.Tests
             Assert.Equal(new[] { "0|admin" }, _Host.Rows("SELECT ACTIVE_BIT, ZCHG_USER FROM ZNUSRAPM WHERE APPV_CODE = 'A1' AND LOGON_ID = 'u1'"));
             Assert.Contains("Approval code: was not found", Errors(Save("UPDATE", "A1", "u3", true)));
             Assert.Equal(new[] { "A1|u1|0", "A1|u2|1", "A2|u1|0" }, _Host.Rows(Table));
+            // A row above the user's security right on ZNUSRAPM is not found either.
+            _Host.Exec("INSERT INTO ZNUSRAPM (APPV_CODE, LOGON_ID, ACTIVE_BIT, ZSECURITY_RIGHT) VALUES ('A1', 'u3', 1, 51)");
+            Assert.Contains("Approval code: was not found", Errors(Save("UPDATE", "A1", "u3", false)));
+            Assert.Equal(new[] { "1" }, _Host.Rows("SELECT ACTIVE_BIT FROM ZNUSRAPM WHERE LOGON_ID = 'u3'"));
         }
 
         [Fact]
@@ -246,7 +250,7 @@ namespace Ixlelin.UserPanel.Tests
         public void SearchReturnsMatchingRowsWithReadableKeys()
         {
             List<string> codes = new List<string>();
-            foreach (string row in _Host.App().Search("ZNUSRAPM.LOGON_ID", "u1"))
+            foreach (string row in _Host.App().Search("ZNUSRAPM.LOGON_ID", "u1", 1))
             {
                 string[] values = row.Split(new[] { '|' }, 3);
                 Spliter key = new Spliter(values[2]);
@@ -260,6 +264,8 @@ namespace Ixlelin.UserPanel.Tests
                 codes.Add(values[0]);
             }
             Assert.Equal(new[] { "A1", "A2" }, codes);
+            _Host.Exec("WITH RECURSIVE n(i) AS (SELECT 10 UNION ALL SELECT i + 1 FROM n WHERE i < 21) INSERT INTO ZNUSRAPM (APPV_CODE, LOGON_ID) SELECT 'A3', 'x' || i FROM n");
+            Assert.Equal(12, _Host.App().Search("ZNUSRAPM.APPV_CODE", "A3", 11).Count);
         }
     }
 }

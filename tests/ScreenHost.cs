@@ -27,8 +27,8 @@ namespace Ixlelin.UserPanel.Tests
                 return output.ToString();
             }
 
-            /// <summary>UID02148AM.Search as admin with one (T1, V1) clause: each row's values, then its PK_DATA.</summary>
-            public List<string> Search(string t1, string v1)
+            /// <summary>UID02148AM.Search as admin with one (T1, V1) clause and a row limit: each row's values, then its PK_DATA.</summary>
+            public List<string> Search(string t1, string v1, int top)
             {
                 UID02148AM model = new UID02148AM();
                 model.Trans = Context();
@@ -38,6 +38,7 @@ namespace Ixlelin.UserPanel.Tests
                 XEventArgs args = new XEventArgs();
                 args.Data["T1"] = t1;
                 args.Data["V1"] = v1;
+                args.Top = top;
                 List<string> rows = new List<string>();
                 try
                 {
