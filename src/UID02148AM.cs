@@ -1610,7 +1610,7 @@ namespace Ixlelin.UserPanel
 
         #region "UserDefine"
 
-        public UID02148AE UserDefine(XEventArgs cMethod, UID02148AE _Entity)
+        public UID02148AE UserDefine(XEventArgs objEventArgs, UID02148AE _Entity)
         {
             return _Entity;
 
