@@ -311,7 +311,6 @@ namespace Ixlelin.UserPanel
         {
             _UID02148AV.OnInit(objHttpContext);
             DbName = _UID02148AV.DbName;
-            DbName = _UID02148AV.DbName;
             base.ZZEventArgs = _UID02148AV.ZZEventArgs;
             base.ZZVIEW_STATUS_CODE = _UID02148AV.ZZVIEW_STATUS_CODE;
             _UID02148AM.ZZLOGON_ID = _UID02148AV.ZZLOGON_ID;

@@ -541,8 +541,6 @@ namespace Ixlelin.UserPanel
 
 
 
-            List<UID02148AE> oRetrievesResult = new List<UID02148AE>();
-
 
 
 
@@ -1039,10 +1037,6 @@ namespace Ixlelin.UserPanel
 
 
 
-
-            ZZHDKeyLib objZZHDKeyLib = new ZZHDKeyLib();
-
-            objZZHDKeyLib.Trans = Trans;
 
 
 

@@ -260,10 +260,6 @@ namespace Ixlelin.UserPanel
             _WebLookup.XWebOption = _WebOption;
             oWindow.AddLookUp(_WebLookup);
 
-            XOption ZZOption = new XOption();
-            ZZOption.UID_CODE = UID_CODE;
-            ZZOption.Trans = Trans;
-
 			XDepend ZZDependency = new XDepend();
             ZZDependency.UID_CODE = UID_CODE;
             ZZDependency.Trans = Trans;

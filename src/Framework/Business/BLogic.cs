@@ -24,19 +24,4 @@ namespace Ixlelin.Framework.Business
             get { return _ZZLOGON_ID; }
         }
     }
-
-    public class ZZHDKeyLib : BLogic
-    {
-    }
-
-    public class XOption : BLogic
-    {
-        private string _UID_CODE = "";
-
-        public string UID_CODE
-        {
-            set { this._UID_CODE = value; }
-            get { return _UID_CODE; }
-        }
-    }
 }
